@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class CameraFollowScript : MonoBehaviour {
+
+    void Awake () {
+        ScriptManager.cameraFollowScript = this;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DebugCamraMove : MonoBehaviour {
+
+    void Awake () {
+        ScriptManager.debugCameraMove = this;
+    }
+}

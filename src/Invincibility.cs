@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Invincibility : MonoBehaviour {
+
+    public bool blinking;
+}
