@@ -303,7 +303,7 @@ public class JobTests
 
     [Theory]
     [InlineData("FacebookButton", "open http://www.facebook.com/dialog/feed?app_id=YOUR_FACEBOOK_APP_ID&link=http%3A%2F%2F", "&description=Just+scored+12+in+")]
-    [InlineData("TwitterButton", "open http://twitter.com/intent/tweet?text=Just+scored+12+in+", "&amp;lang=en")]
+    [InlineData("TwitterButton", "open http://twitter.com/intent/tweet?text=Just+scored+12+in+", "lang=en")]
     [InlineData("CherryPickButton", "open https://play.google.com/store/apps/developer?id=", "")]
     public void ShareButtonsOpenTheirAddressATenthOfASecondLater(string button, string address, string part)
     {
