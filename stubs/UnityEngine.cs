@@ -365,7 +365,7 @@ namespace UnityEngine
         public void Play() => Console.WriteLine($"play {gameObject.name} pitch {pitch}");
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
