@@ -48,6 +48,7 @@ public class RestartCounter : MonoBehaviour {
         if (counter < 0)
         {
             counter = 0;
+            CancelInvoke("UpdateCounter");
             TweenAway();
         }
     }

@@ -17,12 +17,14 @@ public class ShareFaceTweetRate : MonoBehaviour {
 	public GameObject androidShare;
 	public GameObject iOSShare;
 	private RectTransform rateRectTransform;
+	private Vector3 ratePosition;
 	public int score;
 
 	private bool isProcessing;
 
 	void Start(){
 		rateRectTransform = ratePopUp.GetComponent<RectTransform>();
+		ratePosition = rateRectTransform.position;
 	}
 
 
@@ -159,7 +161,7 @@ public class ShareFaceTweetRate : MonoBehaviour {
 
 	public void TweenAway(){
 		// The image is hidden first so the backdrop vanishes while the panel slides up over 0.4 s.
-		// Deactivation follows at 0.5 s.
+		// Deactivation follows at 0.5 s and puts both back for the next showing.
 		ratePopUp.GetComponent<Image>().enabled = false;
 		LeanTween.move (rateRectTransform, new Vector3 (0, 900, 0), 0.4f).setEase(LeanTweenType.easeOutQuad);
 		Invoke("DisableRatePopUp", 0.5f);
@@ -167,6 +169,8 @@ public class ShareFaceTweetRate : MonoBehaviour {
 
 	private void DisableRatePopUp(){
 		ratePopUp.SetActive (false);
+		ratePopUp.GetComponent<Image>().enabled = true;
+		rateRectTransform.position = ratePosition;
 	}
 
 	/// <summary>
@@ -184,6 +188,7 @@ public class ShareFaceTweetRate : MonoBehaviour {
 		screenTexture.Apply();
 		
 		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		// The file name is a timestamp to the second, so two shares in the same second write the
 		// same file.
 		string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
@@ -203,7 +208,7 @@ public class ShareFaceTweetRate : MonoBehaviour {
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "Just scored " + score + " in Rugby Hero! Try to beat that!");
             intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "Rugby Hero");
-            intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+            intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
 			
 			AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

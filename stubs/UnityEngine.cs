@@ -14,8 +14,11 @@ namespace UnityEngine
     public class Object
     {
         public string name;
+        bool destroyed;
 
-        public static implicit operator bool(Object o) => o != null;
+        public static implicit operator bool(Object o) => o != null && !o.destroyed;
+
+        public static void Destroy(Object obj) => obj.destroyed = true;
 
         public override string ToString() => name;
 
@@ -192,6 +195,8 @@ namespace UnityEngine
             Engine.invocations.Add(new Invocation { target = this, method = methodName, due = Time.time + time, rate = repeatRate });
 
         public void CancelInvoke() => Engine.invocations.RemoveAll(i => i.target == this);
+
+        public void CancelInvoke(string methodName) => Engine.invocations.RemoveAll(i => i.target == this && i.method == methodName);
 
         public void StartCoroutine(IEnumerator routine) => Engine.Start(routine);
     }

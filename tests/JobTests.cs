@@ -284,11 +284,13 @@ public class JobTests
         Assert.Equal((rate, gamesToRate), (ObscuredPrefs.GetInt("rate"), ObscuredPrefs.GetInt("gamesToRate")));
         Assert.False(Get<Image>("RatePopUp").enabled);
         Assert.InRange(Scene.Find("RatePopUp").transform.position.y, 1, 899);
-        Do("wait 0.5");
-        Assert.Equal(900f, Scene.Find("RatePopUp").transform.position.y);
+        Do("wait 0.35");
+        Assert.Equal((900f, true), (Scene.Find("RatePopUp").transform.position.y, Active("RatePopUp")));
+        Do("wait 0.1");
         Assert.False(Active("RatePopUp"));
         Do("tap SharePanel OpenRatePopUp");
         Assert.Equal(rate == 2, Active("RatePopUp"));
+        Assert.Equal((0f, true), (Scene.Find("RatePopUp").transform.position.y, Get<Image>("RatePopUp").enabled));
     }
 
     [Fact]
