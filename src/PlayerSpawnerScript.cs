@@ -31,7 +31,7 @@ public class PlayerSpawnerScript : MonoBehaviour {
         // order.
         foreach (GameObject item in pooledTypes)
         {
-            GameObject obj = (GameObject)Instantiate(item); 
+            GameObject obj = Instantiate(item); 
             obj.transform.position = new Vector3(0, SpawnPosition, -1);
             obj.SetActive(false);
             obj.GetComponent<PlayerControllerScript>().enabled = false;
