@@ -1,4 +1,4 @@
-// One test a job of DESIGN.md, each through the scene and the commands of the example.
+// Tests of the game's scripts, each through the scene and the commands of the example.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,11 +9,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     readonly StringWriter output = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Console.SetOut(output);
         foreach (var f in typeof(AppSettings).GetFields()) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
